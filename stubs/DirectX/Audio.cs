@@ -14,12 +14,9 @@ namespace Microsoft.DirectX.AudioVideoPlayback
 
     public class Audio : IDisposable
     {
-        private readonly string fileName;
-
         public Audio(string fileName)
         {
             if (!File.Exists(fileName)) throw new FileNotFoundException("Audio file not found.", fileName);
-            this.fileName = fileName;
             State = StateFlags.Stopped;
         }
 

@@ -125,15 +125,14 @@ namespace Microsoft.DirectX.Direct3D
         public void End() { }
 
         // Draws the source rectangle of the texture (all of it when empty) at position, stretched to
-        // size, tinted and faded by color.
+        // size, tinted and faded by color. A source rectangle that reaches past the texture is cut
+        // to it, so a small placeholder picture still fills the destination.
         public void Draw2D(Texture srcTexture, Rectangle srcRectangle, SizeF destinationSize, PointF rotationCenter, float rotationAngle, PointF position, Color color)
         {
-            Rectangle src = srcRectangle.IsEmpty ? new Rectangle(Point.Empty, srcTexture.Image.Size) : srcRectangle;
+            Rectangle whole = new Rectangle(Point.Empty, srcTexture.Image.Size);
+            Rectangle src = Rectangle.Intersect(srcRectangle, whole);
+            if (src.Width <= 0 || src.Height <= 0) src = whole;
             Rectangle dest = new Rectangle((int)position.X, (int)position.Y, (int)destinationSize.Width, (int)destinationSize.Height);
-            if (color.ToArgb() == Color.White.ToArgb()) {
-                device.Canvas.DrawImage(srcTexture.Image, dest, src, GraphicsUnit.Pixel);
-                return;
-            }
             ColorMatrix tint = new ColorMatrix();
             tint.Matrix00 = color.R / 255f;
             tint.Matrix11 = color.G / 255f;
