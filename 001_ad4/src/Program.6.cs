@@ -1038,6 +1038,7 @@ namespace ad4{
 
                 string[] str_files;
                 str_files = Directory.GetFiles(str_dir_dat, "*.bin");
+                Array.Sort(str_files, StringComparer.Ordinal);
 
                 // The arrays are sized only on the first call, so the folder must list the same
                 // files in the same order on later calls.
@@ -1093,8 +1094,8 @@ namespace ad4{
                             GetTS_TextPart(int_for, int_for2, str_temp);
 
                             //立ち絵関連の格納
-                            int intptri=TS[int_for][int_for2].str_cha_pic.Length;
-                            // The two counters start at the length of a new sheet's str_cha_pic
+                            int intptri=TS[int_for][int_for2].str_cha_pic.Length-1;
+                            // The two counters start at the last index of a new sheet's str_cha_pic
                             // and at 0, and pass through the four layer readers in this order,
                             // each starting from what the previous one returned.
                             int intptro=0;

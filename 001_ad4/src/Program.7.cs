@@ -167,7 +167,7 @@ namespace ad4
 					// Example: j=67 gives x=3 and j=139 gives x=7. The entry is written at index
 					// out_pri, which is then decremented, so later matches fill lower indices.
 					// out_pri_set is handed back as received.
-					if (j >= 31 & j <= 49)
+					if (j >= 31 & j <= 48)
 						TS[file][line].int_cha_posx[out_pri] = 1;
 					else if (j >= 49 & j <= 66)
 						TS[file][line].int_cha_posx[out_pri] = 2;
