@@ -23,7 +23,8 @@ namespace ad4.Tests
         AppDomain domain;
         Game inner;
         Thread thread;
-        public string Error;
+        string error;
+        public string Error { get { return inner != null ? inner.Error : error; } }
         public string Folder;
 
         public override object InitializeLifetimeService() { return null; }
@@ -63,18 +64,18 @@ namespace ad4.Tests
         }
         public int State { get { return (int)Get("int_state"); } }
 
-        /// <summary>Starts Main and answers the window-size question as Yes (1280x720) would.</summary>
-        public void Start()
+        /// <summary>Starts Main and answers the window-size question (Yes: 1280x720).</summary>
+        public void Start(DialogResult answer = DialogResult.Yes)
         {
-            if (inner != null) { inner.Start(); return; }
+            if (inner != null) { inner.Start(answer); return; }
             MethodInfo main = typeof(Program).GetMethod("Main", Any);
             thread = new Thread(() => {
                 try { main.Invoke(null, null); }
-                catch (Exception e) { Error = (e.InnerException ?? e).ToString(); }
+                catch (Exception e) { error = (e.InnerException ?? e).ToString(); }
             }) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            Assert.True(Answer("ウィンドウサイズ選択", DialogResult.Yes), "no window-size question");
+            Assert.True(Answer("ウィンドウサイズ選択", answer), "no window-size question");
         }
 
         /// <summary>Closes an open message box with the given answer.</summary>
@@ -145,6 +146,22 @@ namespace ad4.Tests
             WaitState(110);
             Click(640, 360);
             WaitState(123);
+        }
+
+        /// <summary>Where the system pointer stands on the game's form, in client coordinates.</summary>
+        public System.Drawing.Point PointerOnForm()
+        {
+            if (inner != null) return inner.PointerOnForm();
+            Form form = (Form)Get("MainForm");
+            return (System.Drawing.Point)form.Invoke((Func<System.Drawing.Point>)(() => form.PointToClient(Cursor.Position)));
+        }
+
+        /// <summary>Closes the game's window as its close box would.</summary>
+        public void CloseWindow()
+        {
+            if (inner != null) { inner.CloseWindow(); return; }
+            Form form = (Form)Get("MainForm");
+            form.BeginInvoke((MethodInvoker)form.Close);
         }
 
         public void Dispose()
