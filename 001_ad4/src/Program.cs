@@ -723,6 +723,7 @@ namespace ad4
                     if (int_flg_worker == 0)
                     {
                         flg_use_se_load[wk_res_bgm_cnt] = true;     //ロード済フラグON
+                        int_flg = 1;
 
                         int_load_file_cnt++;  //ロード済みカウント+1
                         int_load_progress[3] = (int)(((double)int_load_file_cnt / (double)int_file_cnt) * 100);   //個数から算出
