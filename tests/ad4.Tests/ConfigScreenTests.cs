@@ -25,6 +25,9 @@ namespace ad4.Tests
             }
             using (Game g = Game.Create(folder)) {
                 g.ToTitle();
+                string xml = string.Join("\n", (string[])g.Call("DecodeTextFile", g.Path2("objects/dat/env.dat"), ""));
+                Assert.Contains("<volume>1</volume>", xml);
+                Assert.Contains("<text_sp>0</text_sp>", xml);
                 Assert.Equal(0, g.Get("int_text_sp"));
                 Assert.Equal(1, g.Get("int_set_volume"));
             }
@@ -58,6 +61,33 @@ namespace ad4.Tests
                 Assert.Equal(false, g.Get("flg_skip_all"));
                 Assert.Equal(env, File.ReadAllBytes(g.Path2("objects/dat/env.dat")));
                 g.WaitState(220, 120);
+            }
+        }
+
+        [Fact]
+        public void TextSpeedZeroDrawsTheWholeLineAtOnce()
+        {
+            using (Game g = Game.Create()) {
+                g.ToTitle();
+                g.Set("int_text_sp", 0);    // as the config screen's instant label sets them
+                g.Set("int_cycle_text", 0);
+                g.Click(230, 444);          // Start
+                g.WaitState(220, 120);
+                g.WaitState(s => (int)g.Get("int_draw_char") > 0);
+                Assert.Equal("第一話　朝".Length, g.Get("int_draw_char"));
+            }
+        }
+
+        [Fact]
+        public void SkipAllLetsCtrlPassUnreadLines()
+        {
+            using (Game g = Game.Create()) {
+                g.ToTitle();
+                g.Set("flg_skip_all", true);
+                g.Click(230, 444);          // Start
+                g.WaitState(220, 120);
+                g.SetAt("flg_keys", 17, true);  // Ctrl held
+                g.WaitState(s => s >= 231 && s <= 237, 120);    // up to the choice page
             }
         }
     }
