@@ -98,7 +98,7 @@ namespace ad4.Tests
             DateTime end = DateTime.UtcNow.AddSeconds(seconds);
             int s = State;
             while (!until(s)) {
-                Assert.True(Running || until(State), "Main ended at state " + State + ": " + Error);
+                Assert.True(Running || until(State), "Main ended at state " + State + ": " + (inner != null ? inner.Error : Error));
                 Assert.True(DateTime.UtcNow < end, "timed out at state " + s + " sub " + Get("int_sub_state"));
                 Thread.Sleep(10);
                 s = State;
@@ -163,5 +163,8 @@ namespace ad4.Tests
             object drv = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetField("driver", Any).GetValue(null);
             if (drv != null) drv.GetType().GetMethod("ShutdownDriver", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(drv, new object[] { IntPtr.Zero });
         }
+
+        /// <summary>The text of the line on screen (DrawPagePass at int_draw_line).</summary>
+        public string Line() { return inner != null ? inner.Line() : ((TimeSheet)GetAt("DrawPagePass", (int)Get("int_draw_line"))).str_txt; }
     }
 }
