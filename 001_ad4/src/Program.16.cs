@@ -94,7 +94,7 @@ namespace ad4 {
             data.PI_Draw = DrawInfo;
             data.PI_Prev = PrevInfo;
             data.transit_eve_app = flg_transit_eve_app;
-            data.transit_bgm_app = flg_transit_eve_app;
+            data.transit_bgm_app = flg_transit_bgm_app;
 
             serializer.Serialize(stream, data);
             stream.Close();

@@ -165,6 +165,12 @@ namespace ad4.Tests
         }
 
         /// <summary>The text of the line on screen (DrawPagePass at int_draw_line).</summary>
-        public string Line() { return inner != null ? inner.Line() : ((TimeSheet)GetAt("DrawPagePass", (int)Get("int_draw_line"))).str_txt; }
+        public string Line()
+        {
+            if (inner != null) return inner.Line();
+            TimeSheet[] page = (TimeSheet[])Get("DrawPagePass");
+            int i = (int)Get("int_draw_line");
+            return page != null && i < page.Length && page[i] != null ? page[i].str_txt : null;
+        }
     }
 }

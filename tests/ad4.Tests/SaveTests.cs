@@ -21,7 +21,7 @@ namespace ad4.Tests
         /// <summary>Clicks (at y) until the given line is on screen.</summary>
         static void Advance(Game g, string line, int y = 360)
         {
-            for (int i = 0; i < 20 && g.Line() != line; i++) {
+            for (int i = 0; i < 30 && g.Line() != line; i++) {
                 Thread.Sleep(1000);
                 if (g.Line() != line) g.Click(640, y);
             }
@@ -31,7 +31,10 @@ namespace ad4.Tests
         /// <summary>Right click opens the side menu; row y 37 is save, 77 load; YES opens its screen.</summary>
         static void SideMenu(Game g, int rowY, int screen)
         {
-            g.Click(640, 360, 1);
+            for (int i = 0; i < 10 && (int)g.Get("int_sub_state") == 0; i++) {
+                g.Click(640, 360, 1);
+                Thread.Sleep(1000);
+            }
             g.WaitState(s => (int)g.Get("int_sub_state") == 2, 60);
             g.Click(1000, rowY);
             g.WaitState(s => (int)g.Get("int_sub_state") >= 3, 60);
@@ -81,8 +84,7 @@ namespace ad4.Tests
             string folder;
             using (Game g = Game.Create()) {
                 folder = g.Folder;
-                PlayTo(g, "どうする？");
-                Advance(g, "　・黙っている");  // the choice page (231)
+                PlayTo(g, "　・黙っている");  // the choice page (231)
                 Advance(g, "楓「ありがとう。」", 100);  // 話しかける: choice=1
                 SideMenu(g, 37, 245);
                 SaveSlot(g, 160, 250);
@@ -103,7 +105,31 @@ namespace ad4.Tests
                 Assert.Equal("楓「ありがとう。」", g.Line());
                 Assert.Equal("choice", g.GetAt("str_var", 0));
                 Assert.Equal(1, g.GetAt("int_val", 0));
+                Assert.Equal(true, g.Call("CanSkip", "ad4_EP01_KAE01_A", 0));  // seen flags from glb.dat
                 Advance(g, "外に出た。");
+            }
+        }
+
+        [Fact]
+        public void LoadRestoresTheBgmFlagsFromTheSavedBgmFlags()
+        {
+            using (Game g = Game.Create()) {
+                PlayTo(g, "　・黙っている");
+                Advance(g, "楓「ありがとう。」", 100);
+                Advance(g, "ここで体験版はおわり。");  // event CG 2 (BG_STREET) seen, BGM 1 played
+                SideMenu(g, 37, 245);
+                SaveSlot(g, 160, 250);
+                Back(g);
+                g.WaitState(220, 120);
+                SideMenu(g, 77, 265);
+                g.Click(160, 250);
+                g.WaitState(269);
+                g.Click(Yes, YesY);
+                g.WaitState(220, 120);
+
+                Assert.Equal("ここで体験版はおわり。", g.Line());
+                Assert.Equal(true, g.GetAt("flg_transit_bgm_app", 1));
+                Assert.Equal(false, g.GetAt("flg_transit_bgm_app", 2));
             }
         }
 
