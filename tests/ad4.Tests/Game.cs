@@ -99,7 +99,7 @@ namespace ad4.Tests
             DateTime end = DateTime.UtcNow.AddSeconds(seconds);
             int s = State;
             while (!until(s)) {
-                Assert.True(Running || until(State), "Main ended at state " + State + ": " + Error);
+                Assert.True(Running || until(State), "Main ended at state " + State + ": " + (inner != null ? inner.Error : Error));
                 Assert.True(DateTime.UtcNow < end, "timed out at state " + s + " sub " + Get("int_sub_state"));
                 Thread.Sleep(10);
                 s = State;
@@ -179,6 +179,15 @@ namespace ad4.Tests
             if (Running) return;
             object drv = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetField("driver", Any).GetValue(null);
             if (drv != null) drv.GetType().GetMethod("ShutdownDriver", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(drv, new object[] { IntPtr.Zero });
+        }
+
+        /// <summary>The text of the line on screen (DrawPagePass at int_draw_line).</summary>
+        public string Line()
+        {
+            if (inner != null) return inner.Line();
+            TimeSheet[] page = (TimeSheet[])Get("DrawPagePass");
+            int i = (int)Get("int_draw_line");
+            return page != null && i < page.Length && page[i] != null ? page[i].str_txt : null;
         }
     }
 }
