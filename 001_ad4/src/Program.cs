@@ -650,6 +650,7 @@ namespace ad4
                     {
                         int_load_progress[2] = 100;
                         wk_load_flg = 1;
+                        int_flg = 0;
                         int_file_cnt = 0;
                         if (int_state_keep != 0)
                         { 
