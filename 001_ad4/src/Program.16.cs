@@ -237,6 +237,8 @@ namespace ad4 {
             flg_transit_bgm_upd = false;
             flg_transit_kar_text_upd = false;
             str_transit_kar_cha = new string[0];
+            for (int index = 0; index < flg_transit_eve_app.Length; index++) if (flg_transit_eve_app[index]) UpdGlobalData_EventCG(index);
+            for (int index = 0; index < flg_transit_bgm_app.Length; index++) if (flg_transit_bgm_app[index]) UpdGlobalData_BGM(index);
 
             int karteIndex = -1;
             for (int index = 0; index < AddKarte.Length; index++) {
@@ -291,10 +293,10 @@ namespace ad4 {
             if (tex_no == 0) {
                 return;
             }
-            if (tex_no >= flg_transit_eve_app.Length) {
+            if (tex_no >= flg_transit_eve.Length) {
                 return;
             }
-            flg_transit_eve_app[tex_no] = true;
+            flg_transit_eve[tex_no] = true;
         }
 
         private static void UpdGlobalData_BGM(int no) {

@@ -296,17 +296,6 @@ namespace ad4
             // --- 画面位置情報 --- //
             int_posx_sp_kar_page = 450;
 
-            // --- 初期表示文字列 --- //
-            str_top_sp_kar_text = new string[str_kar_text[1][0].Length];
-            for (int i = 0; i < str_top_sp_kar_text.Length; i++)
-            {
-                if (flg_transit_kar_text[1][0][i])
-                {
-                    str_top_sp_kar_text[i] = str_kar_text[1][0][i];
-                }
-                else str_top_sp_kar_text[i] = "";
-            }
-
             // --- 初期ページ情報と初期キャラ情報 --- //
             int_sel_sp_kar_cha = -1;
             int_top_sp_kar_cha = -1;
@@ -332,6 +321,18 @@ namespace ad4
                         }
                     }
                 }
+            }
+
+            // --- 初期表示文字列（台詞のある先頭キャラ、無ければ先頭キャラ） --- //
+            if (int_top_sp_kar_cha == -1) int_top_sp_kar_cha = 0;
+            str_top_sp_kar_text = new string[str_kar_text[int_top_sp_kar_cha][0].Length];
+            for (int i = 0; i < str_top_sp_kar_text.Length; i++)
+            {
+                if (flg_transit_kar_text[int_top_sp_kar_cha][0][i])
+                {
+                    str_top_sp_kar_text[i] = str_kar_text[int_top_sp_kar_cha][0][i];
+                }
+                else str_top_sp_kar_text[i] = "";
             }
 
             // --- 使用リストの設定 --- //

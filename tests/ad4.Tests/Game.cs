@@ -180,5 +180,14 @@ namespace ad4.Tests
             object drv = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetField("driver", Any).GetValue(null);
             if (drv != null) drv.GetType().GetMethod("ShutdownDriver", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(drv, new object[] { IntPtr.Zero });
         }
+
+        /// <summary>Whether the BGM in the given slot is playing.</summary>
+        public bool BgmPlaying(int slot)
+        {
+            if (inner != null) return inner.BgmPlaying(slot);
+            object dx = Get("DX");
+            object a = ((Array)dx.GetType().GetField("bgm").GetValue(dx)).GetValue(slot);
+            return a != null && (bool)a.GetType().GetProperty("Playing").GetValue(a);
+        }
     }
 }
