@@ -189,5 +189,14 @@ namespace ad4.Tests
             int i = (int)Get("int_draw_line");
             return page != null && i < page.Length && page[i] != null ? page[i].str_txt : null;
         }
+
+        /// <summary>Whether the BGM in the given slot is playing.</summary>
+        public bool BgmPlaying(int slot)
+        {
+            if (inner != null) return inner.BgmPlaying(slot);
+            object dx = Get("DX");
+            object a = ((Array)dx.GetType().GetField("bgm").GetValue(dx)).GetValue(slot);
+            return a != null && (bool)a.GetType().GetProperty("Playing").GetValue(a);
+        }
     }
 }
