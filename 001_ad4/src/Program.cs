@@ -650,7 +650,6 @@ namespace ad4
                     {
                         int_load_progress[2] = 100;
                         wk_load_flg = 1;
-                        int_flg = 0;
                         int_file_cnt = 0;
                         if (int_state_keep != 0)
                         { 

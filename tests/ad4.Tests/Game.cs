@@ -163,5 +163,19 @@ namespace ad4.Tests
             object drv = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetField("driver", Any).GetValue(null);
             if (drv != null) drv.GetType().GetMethod("ShutdownDriver", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(drv, new object[] { IntPtr.Zero });
         }
+
+        /// <summary>What ended Main with an exception, read from the game's domain.</summary>
+        public string Failure { get { return inner != null ? inner.Failure : Error; } }
+
+        /// <summary>Reads through a private static: "DrawPagePass.0.str_txt" steps by array index or field name.</summary>
+        public object Read(string path)
+        {
+            if (inner != null) return inner.Read(path);
+            string[] p = path.Split('.');
+            object o = Get(p[0]);
+            for (int k = 1; k < p.Length; k++)
+                o = o is Array ? ((Array)o).GetValue(int.Parse(p[k])) : o.GetType().GetField(p[k], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
+            return o;
+        }
     }
 }
