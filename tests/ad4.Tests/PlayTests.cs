@@ -39,15 +39,16 @@ namespace ad4.Tests
         /// <summary>From the first page to the choice page, and the option at y (first 60, second 100) clicked.</summary>
         static void Choose(Game g, int y)
         {
-            for (int i = 0; i < 3; i++) Next(g, () => g.Click(640, 360));
-            Next(g, () => g.Click(640, 360));
+            for (int i = 0; i < 4; i++) Next(g, () => g.Click(640, 360));
             Assert.Equal(231, g.State);
             Next(g, () => g.Click(200, y));
         }
 
-        static void ClickWhile(Game g, int state)
+        /// <summary>Gives the input until done holds (a wheel flag set while the frame draws is dropped unseen).</summary>
+        static void Until(Game g, Action input, Func<bool> done)
         {
-            while (g.State == state) g.Click(640, 360);
+            for (int i = 0; i < 20 && !done(); i++) { input(); Thread.Sleep(300); }
+            Assert.True(done(), Where(g));
         }
 
         [Fact]
@@ -66,13 +67,13 @@ namespace ad4.Tests
                 Next(g, () => g.Click(640, 360));
                 Next(g, () => g.Click(640, 360));
                 Assert.Equal(238, g.State);
-                ClickWhile(g, 238);
+                Until(g, () => g.Click(640, 360), () => g.State != 238);
                 g.WaitState(220, 120);
                 Assert.Equal(Ep3, g.Get("str_load_ep"));
                 Next(g, () => g.Click(640, 360));
                 Next(g, () => g.Click(640, 360));
                 Assert.Equal(239, g.State);
-                ClickWhile(g, 239);
+                Until(g, () => g.Click(640, 360), () => g.State != 239);
                 g.WaitState(123, 120);
 
                 string[] lines = (string[])g.Call("DecodeTextFile", g.Path2("objects/dat/glb.dat"), "");
@@ -88,5 +89,115 @@ namespace ad4.Tests
                 Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 7, 11, 12, 13, 14, 15, 16, 17, 18, 19 }, Enumerable.Range(0, kae.Length).Where(i => kae[i]));
             }
         }
-    }
+    
+        [Fact]
+        public void PlayAidsAutoBacklogAndSkip()
+        {
+            using (Game g = Game.Create()) {
+                Play(g);
+                g.WaitState(s => (bool)g.Get("flg_end_eff_text"));
+                g.Key(Keys.A);
+                Assert.True((bool)g.Get("flg_auto"));
+                g.WaitState(s => (int)g.Get("int_read_line") == 3);
+                g.Key(Keys.A);
+                Assert.False((bool)g.Get("flg_auto"));
+
+                Until(g, () => g.Wheel(0), () => (int)g.Get("int_sub_state") == 21);
+                Assert.Equal("第一話　朝", g.Read("TransitPage.0.0.str_txt"));
+                Until(g, () => g.Wheel(1), () => (int)g.Get("int_sub_state") == 0);
+                g.Key(Keys.PageUp);
+                g.WaitState(s => (int)g.Get("int_sub_state") == 21);
+                g.Key(Keys.PageDown);
+                g.WaitState(s => (int)g.Get("int_sub_state") == 0);
+
+                g.Set("flg_skip_all", true);
+                g.SetAt("flg_keys", (int)Keys.ControlKey, true);
+                g.WaitState(231);
+                g.SetAt("flg_keys", (int)Keys.ControlKey, false);
+                g.SetAt("flg_keyskeep", (int)Keys.ControlKey, false);
+            }
+        }
+
+        [Fact]
+        public void SideMenuRowsActAndTitleYesReturnsToTheTitle()
+        {
+            using (Game g = Game.Create()) {
+                Play(g);
+                g.WaitState(s => (bool)g.Get("flg_end_eff_text"));
+                g.Click(640, 360, 1);
+                g.WaitState(s => (int)g.Get("int_sub_state") == 2);
+                g.Click(1000, 197);                       // display
+                Assert.False((bool)g.Get("flg_draw_text"));
+                g.Click(1000, 197);
+                Assert.True((bool)g.Get("flg_draw_text"));
+                g.Click(1000, 237);                       // auto
+                g.WaitState(s => (int)g.Get("int_sub_state") == 0);
+                Assert.True((bool)g.Get("flg_auto"));
+
+                g.Key(Keys.ShiftKey);
+                g.WaitState(s => (int)g.Get("int_sub_state") == 2);
+                g.Click(1000, 277);                       // skip
+                g.WaitState(s => (int)g.Get("int_sub_state") == 0);
+                Assert.True((bool)g.Get("flg_skip"));
+                Assert.False((bool)g.Get("flg_auto"));
+
+                g.Click(640, 360, 1);
+                g.WaitState(s => (int)g.Get("int_sub_state") == 2);
+                g.Click(1000, 357);                       // title
+                Assert.Equal(8, g.Get("int_sub_state"));
+                g.Click(704, 398);                        // NO
+                Assert.Equal(2, g.Get("int_sub_state"));
+                g.Click(1000, 357);                       // title
+                g.Click(578, 398);                        // YES
+                g.WaitState(123, 120);
+            }
+        }
+
+        [Theory]
+        [InlineData(37, 240)]
+        [InlineData(77, 260)]
+        [InlineData(117, 280)]
+        [InlineData(157, 460)]
+        [InlineData(397, 800)]
+        public void SideMenuYesLeadsToItsScreen(int row, int state)
+        {
+            using (Game g = Game.Create()) {
+                Play(g);
+                if (row == 157) g.Set("flg_special", true);   // karte is offered after the first finished episode
+                g.WaitState(s => (bool)g.Get("flg_end_eff_text"));
+                g.Click(640, 360, 1);
+                g.WaitState(s => (int)g.Get("int_sub_state") == 2);
+                g.Click(1000, row);
+                g.Click(578, 398);                        // YES
+                g.WaitState(s => s == state || !g.Running, 120);
+                if (state == 800) { Assert.True(g.Join(60)); Assert.Null(g.Failure); }
+            }
+        }
+
+        [Fact]
+        public void CtrlDoesNotSkipALineNotYetRead()
+        {
+            using (Game g = Game.Create()) {
+                Play(g);
+                g.WaitState(s => (bool)g.Get("flg_end_eff_text"));
+                string at = Where(g);
+                g.SetAt("flg_keys", (int)Keys.ControlKey, true);
+                Thread.Sleep(2000);
+                Assert.Equal(at, Where(g));
+                g.SetAt("flg_keys", (int)Keys.ControlKey, false);
+            }
+        }
+
+        [Fact]
+        public void SecondOptionAppliesOnlyItsChangeAndTheFirstOptionsRowIsHidden()
+        {
+            using (Game g = Game.Create()) {
+                Play(g);
+                Choose(g, 100);
+                Assert.Equal("choice", g.Read("str_var.0"));
+                Assert.Equal(2, g.Read("int_val.0"));
+                Assert.Equal("楓「……。」", g.Read("DrawPagePass.0.str_txt"));
+            }
+        }
+}
 }
