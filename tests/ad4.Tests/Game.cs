@@ -198,5 +198,16 @@ namespace ad4.Tests
             object a = ((Array)dx.GetType().GetField("bgm").GetValue(dx)).GetValue(slot);
             return a != null && (bool)a.GetType().GetProperty("Playing").GetValue(a);
         }
+
+        /// <summary>Reads through a private static: "DrawPagePass.0.str_txt" steps by array index or field name.</summary>
+        public object Read(string path)
+        {
+            if (inner != null) return inner.Read(path);
+            string[] p = path.Split('.');
+            object o = Get(p[0]);
+            for (int k = 1; k < p.Length; k++)
+                o = o is Array ? ((Array)o).GetValue(int.Parse(p[k])) : o.GetType().GetField(p[k], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
+            return o;
+        }
     }
 }
