@@ -65,6 +65,8 @@ namespace ad4
 			str_use_tex_bgi_file[1] = "bgi_room";
 			str_use_tex_bgi[2] = "BG_STREET";
 			str_use_tex_bgi_file[2] = "bgi_street";
+			str_use_tex_bgi[3] = "BG_NIGHT";
+			str_use_tex_bgi_file[3] = "bgi_night";
 			str_use_tex_bgi[99] = "BG_DUMMY";
 			str_use_tex_bgi_file[99] = "bgi_blank";
 

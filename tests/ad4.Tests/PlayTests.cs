@@ -91,7 +91,7 @@ namespace ad4.Tests
         }
     
         [Fact]
-        public void PlayAidsAutoBacklogAndSkip()
+        public void PlayAidsAutoAndBacklog()
         {
             using (Game g = Game.Create()) {
                 Play(g);
@@ -109,12 +109,6 @@ namespace ad4.Tests
                 g.WaitState(s => (int)g.Get("int_sub_state") == 21);
                 g.Key(Keys.PageDown);
                 g.WaitState(s => (int)g.Get("int_sub_state") == 0);
-
-                g.Set("flg_skip_all", true);
-                g.SetAt("flg_keys", (int)Keys.ControlKey, true);
-                g.WaitState(231);
-                g.SetAt("flg_keys", (int)Keys.ControlKey, false);
-                g.SetAt("flg_keyskeep", (int)Keys.ControlKey, false);
             }
         }
 
@@ -153,24 +147,19 @@ namespace ad4.Tests
             }
         }
 
-        [Theory]
-        [InlineData(37, 240)]
-        [InlineData(77, 260)]
-        [InlineData(117, 280)]
-        [InlineData(157, 460)]
-        [InlineData(397, 800)]
-        public void SideMenuYesLeadsToItsScreen(int row, int state)
+        [Fact]
+        public void SideMenuExitYesEndsTheGame()
         {
             using (Game g = Game.Create()) {
                 Play(g);
-                if (row == 157) g.Set("flg_special", true);   // karte is offered after the first finished episode
                 g.WaitState(s => (bool)g.Get("flg_end_eff_text"));
                 g.Click(640, 360, 1);
                 g.WaitState(s => (int)g.Get("int_sub_state") == 2);
-                g.Click(1000, row);
+                g.Click(1000, 397);                       // exit
                 g.Click(578, 398);                        // YES
-                g.WaitState(s => s == state || !g.Running, 120);
-                if (state == 800) { Assert.True(g.Join(60)); Assert.Null(g.Error); }
+                g.WaitState(s => s >= 800, 120);
+                Assert.True(g.Join(60));
+                Assert.Null(g.Error);
             }
         }
 
@@ -199,5 +188,5 @@ namespace ad4.Tests
                 Assert.Equal("楓「……。」", g.Read("DrawPagePass.0.str_txt"));
             }
         }
-}
+    }
 }

@@ -85,7 +85,7 @@ namespace ad4.Tests
             using (Game g = Game.Create()) {
                 folder = g.Folder;
                 PlayTo(g, "　・黙っている");  // the choice page (231)
-                Advance(g, "楓「ありがとう。」", 100);  // 話しかける: choice=1
+                Advance(g, "楓「ありがとう。」", 60);  // 話しかける: choice=1
                 SideMenu(g, 37, 245);
                 SaveSlot(g, 160, 250);
             }
@@ -115,7 +115,7 @@ namespace ad4.Tests
         {
             using (Game g = Game.Create()) {
                 PlayTo(g, "　・黙っている");
-                Advance(g, "楓「ありがとう。」", 100);
+                Advance(g, "楓「ありがとう。」", 60);
                 Advance(g, "ここで体験版はおわり。");  // event CG 2 (BG_STREET) seen, BGM 1 played
                 SideMenu(g, 37, 245);
                 SaveSlot(g, 160, 250);

@@ -161,6 +161,7 @@ namespace ad4.Tests
                 g.Call("GetGlobalData");
                 bool[] eve = (bool[])g.Get("flg_transit_eve");
                 bool[] bgm = (bool[])g.Get("flg_transit_bgm");
+                // background 3 stands on the row of the option not taken, so it stays locked
                 for (int i = 0; i < eve.Length; i++) Assert.True(eve[i] == (i == 1 || i == 2), "background " + i);
                 for (int i = 0; i < bgm.Length; i++) Assert.True(bgm[i] == (i == 1), "bgm " + i);
             }
