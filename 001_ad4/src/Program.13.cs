@@ -670,8 +670,7 @@ namespace ad4
                                     System.Windows.Forms.Cursor.Position = MainForm.PointToScreen(new Point((int)(int_wk), (int)(int_wk3)));
                                     break;
                                 }
-                                else
-                                    int_wk3 = int_wk3 + (int)(DrawPagePass[i].dbl_txt_size * DX.dbl_zoom + 12 * DX.dbl_zoom);
+                                int_wk3 = int_wk3 + (int)(DrawPagePass[i].dbl_txt_size * DX.dbl_zoom + 12 * DX.dbl_zoom);
                             }
                             if (!bl_find_flg)
                             {

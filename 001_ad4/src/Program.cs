@@ -1129,7 +1129,7 @@ namespace ad4
                 {
                     //選択肢・その他全文参照して比較すると意味が被る場合有のため、選択肢は行番号で参照する
                     if (NextPage[int_page].str_select_num == NextPage[int_page - 1].str_select_num)
-                        NextPage[int_page].str_pass_cond = NextPage[int_page - 1].str_pass_cond;
+                        NextPage[int_page].str_pass_cond_chng = NextPage[int_page - 1].str_pass_cond_chng;
                 }
             }
 

@@ -36,7 +36,7 @@ namespace ad4.Tests
             Assert.Equal(Ep1, g.Get("str_load_ep"));
         }
 
-        /// <summary>From the first page to the choice page, and the option at y (first 60, second 100) clicked.</summary>
+        /// <summary>From the first page to the choice page, and the row at y (first option 60 and 100, second 140) clicked.</summary>
         static void Choose(Game g, int y)
         {
             for (int i = 0; i < 4; i++) Next(g, () => g.Click(640, 360));
@@ -82,8 +82,8 @@ namespace ad4.Tests
                 string[] eps = glb.Element("transit_ep").Elements().Select(e => e.Value).ToArray();
                 bool[][] read = glb.Element("transit_line").Elements().Select(a => a.Elements().Select(b => b.Value == "true").ToArray()).ToArray();
                 bool[] ep1 = read[Array.IndexOf(eps, Ep1)];
-                Assert.All(new[] { 0, 1, 2, 3, 6, 8 }, i => Assert.True(ep1[i]));
-                Assert.False(ep1[7]);
+                Assert.All(new[] { 0, 1, 2, 3, 7, 9 }, i => Assert.True(ep1[i]));
+                Assert.False(ep1[8]);
                 Assert.Equal(new[] { true, true }, read[Array.IndexOf(eps, Ep3)]);
                 bool[] kae = glb.Element("transit_kar").Elements().First().Elements().First().Elements().Select(b => b.Value == "true").ToArray();
                 Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 7, 11, 12, 13, 14, 15, 16, 17, 18, 19 }, Enumerable.Range(0, kae.Length).Where(i => kae[i]));
@@ -182,10 +182,31 @@ namespace ad4.Tests
         {
             using (Game g = Game.Create()) {
                 Play(g);
-                Choose(g, 100);
+                Choose(g, 140);
                 Assert.Equal("choice", g.Read("str_var.0"));
                 Assert.Equal(2, g.Read("int_val.0"));
                 Assert.Equal("楓「……。」", g.Read("DrawPagePass.0.str_txt"));
+            }
+        }
+
+        [Fact]
+        public void PointingOrDownMarksTheSecondOptionAndTheFirstOptionsSecondRowCarriesItsChange()
+        {
+            using (Game g = Game.Create()) {
+                Play(g);
+                for (int i = 0; i < 4; i++) Next(g, () => g.Click(640, 360));
+                g.Point(200, 140);
+                g.WaitState(s => (string)g.Get("str_sel_no") == "2");
+                g.Point(200, 60);
+                g.WaitState(s => (string)g.Get("str_sel_no") == "1");
+                g.Key(Keys.Down);                         // to the middle of the second option's row
+                Assert.Equal(new System.Drawing.Point(54, 134), g.PointerOnForm());
+            }
+            using (Game g = Game.Create()) {
+                Play(g);
+                Choose(g, 100);
+                Assert.Equal(1, g.Read("int_val.0"));
+                Assert.Equal("楓「ありがとう。」", g.Read("DrawPagePass.0.str_txt"));
             }
         }
     }

@@ -5,7 +5,7 @@ namespace ad4.Tests
 {
     public class SpecialTests
     {
-        /// <summary>From the title: Start, then clicks on the first choice row (which also advance every other page) until the condition holds.</summary>
+        /// <summary>From the title: Start, then clicks on the first option's second row (which also advance every other page) until the condition holds.</summary>
         static void Play(Game g, Func<Game, bool> until)
         {
             g.Click(230, 444);
