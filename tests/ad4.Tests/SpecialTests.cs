@@ -5,14 +5,14 @@ namespace ad4.Tests
 {
     public class SpecialTests
     {
-        /// <summary>From the title: Start, then clicks on the first option's second row (which also advance every other page) until the condition holds.</summary>
+        /// <summary>From the title: Start, then clicks on the second option's row (which also advance every other page) until the condition holds.</summary>
         static void Play(Game g, Func<Game, bool> until)
         {
             g.Click(230, 444);
             DateTime end = DateTime.UtcNow.AddSeconds(300);
             while (!until(g)) {
                 Assert.True(g.Running && DateTime.UtcNow < end, "play stopped at state " + g.State + ": " + g.Error);
-                g.Click(640, 100);
+                g.Click(640, 140);
             }
         }
 
