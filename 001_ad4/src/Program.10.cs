@@ -451,6 +451,7 @@ namespace ad4
                 int_load_progress[i] = 0;
                 int_load_char_cnt[i + 5] = 0;
             }
+            int_load_char_cnt[4] = 0;
             int_file_cnt = 0;
             int_load_file_cnt = 0;
             int_load_sp_dummy = 2;
@@ -546,13 +547,13 @@ namespace ad4
                 str_sel_sp_menu = "event";
             }
             else if (int_mouse_posx >= int_bgm_px & int_mouse_posx <= int_bgm_px + int_bgm_w &
-                     int_mouse_posy >= int_bgm_py & int_mouse_posy <= int_bgm_py + int_eve_w)
+                     int_mouse_posy >= int_bgm_py & int_mouse_posy <= int_bgm_py + int_bgm_h)
             {
                 if (str_sel_sp_menu != "bgm") PlaySound(1, (int)SOUND.select);
                 str_sel_sp_menu = "bgm";
             }
             else if (int_mouse_posx >= int_kar_px & int_mouse_posx <= int_kar_px + int_kar_w &
-                     int_mouse_posy >= int_kar_py & int_mouse_posy <= int_kar_py + int_eve_w)
+                     int_mouse_posy >= int_kar_py & int_mouse_posy <= int_kar_py + int_kar_h)
             {
                 if (str_sel_sp_menu != "karte") PlaySound(1, (int)SOUND.select);
                 str_sel_sp_menu = "karte";
