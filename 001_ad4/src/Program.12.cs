@@ -807,7 +807,9 @@ namespace ad4
 							DrawImage(DX.tex_sys[609], 255, int_id_ithum_sizex, int_id_ithum_sizey, int_posx_sp_eve_page_sec + int_event_thumpos_x[i], int_event_thumpos_y[i], System.Drawing.Color.White);
 						else
 							DrawImage(DX.tex_sys[610], 255, int_id_ithum_sizex, int_id_ithum_sizey, int_posx_sp_eve_page_sec + int_event_thumpos_x[i], int_event_thumpos_y[i], System.Drawing.Color.White);
-						DrawImage(DX.tex_sys[694 + i], 255, int_id_thum_sizex, int_id_thum_sizey, int_posx_sp_eve_page_sec + int_event_thum_numpos_x[i], int_event_thum_numpos_y[i], System.Drawing.Color.White);
+						int_itemp1 = i;
+						if (int_itemp1 >= 30) int_itemp1 += 1;
+						DrawImage(DX.tex_sys[694 + int_itemp1], 255, int_id_thum_sizex, int_id_thum_sizey, int_posx_sp_eve_page_sec + int_event_thum_numpos_x[i], int_event_thum_numpos_y[i], System.Drawing.Color.White);
 					}
 					else
 						DrawImage(DX.tex_sys[611], 255, int_id_ithum_sizex, int_id_ithum_sizey, int_posx_sp_eve_page_sec + int_event_thumpos_x[i], int_event_thumpos_y[i], System.Drawing.Color.White);
@@ -823,7 +825,9 @@ namespace ad4
 							DrawImage(DX.tex_sys[609], 255, int_id_ithum_sizex, int_id_ithum_sizey, int_posx_sp_eve_page_sec + int_event_thumpos_x[i], int_event_thumpos_y[i], System.Drawing.Color.White);
 						else
 							DrawImage(DX.tex_sys[610], 255, int_id_ithum_sizex, int_id_ithum_sizey, int_posx_sp_eve_page_sec + int_event_thumpos_x[i], int_event_thumpos_y[i], System.Drawing.Color.White);
-						DrawImage(DX.tex_sys[694 + i], 255, int_id_thum_sizex, int_id_thum_sizey, int_posx_sp_eve_page_sec + int_event_thum_numpos_x[i], int_event_thum_numpos_y[i], System.Drawing.Color.White);
+						int_itemp1 = i;
+						if (int_itemp1 >= 30) int_itemp1 += 1;
+						DrawImage(DX.tex_sys[694 + int_itemp1], 255, int_id_thum_sizex, int_id_thum_sizey, int_posx_sp_eve_page_sec + int_event_thum_numpos_x[i], int_event_thum_numpos_y[i], System.Drawing.Color.White);
 					}
 					else
 						DrawImage(DX.tex_sys[611], 255, int_id_ithum_sizex, int_id_ithum_sizey, int_posx_sp_eve_page_sec + int_event_thumpos_x[i], int_event_thumpos_y[i], System.Drawing.Color.White);
