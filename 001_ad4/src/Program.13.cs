@@ -588,7 +588,7 @@ namespace ad4
                             bool bl_find_flg = false;                            // 前に見つけたか
                             int_wk = (int)((40) * DX.dbl_zoom);
                             int int_wk3 = (int)((40) * DX.dbl_zoom);
-                            for (int i = int_draw_line; i > 0; i--)
+                            for (int i = int_draw_line; i >= 0; i--)
                             {
                                 if (str_sel_no == DrawPagePass[i].str_select_num)
                                     bl_hate_flg = true;
