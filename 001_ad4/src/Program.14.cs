@@ -32,7 +32,7 @@ namespace ad4
 				int_wk_save_state = 0;
 				int_e = int_wk_save_tab*10-1;
 				int_f = int_e-9;
-				for (int_i=int_f; int_i<int_e; int_i++)
+				for (int_i=int_f; int_i<=int_e; int_i++)
 				{
 					if (str_save_data_ep[int_i]!=null)
 					{
