@@ -652,6 +652,11 @@ namespace ad4
 						{
 							int l = (int_top_save_tab - 1) * 10 + (int_sel_save_data - 1);
 
+							if (tmp_data.ts.Length < 14)
+							{
+								str_save_data_ep[l] = "dummy";
+								break;
+							}
 							if (tmp_data.ts.IndexOf("tryal") > 0)
 							{
 								str_save_data_ep[l] = "dummy";
