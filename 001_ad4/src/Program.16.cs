@@ -107,9 +107,13 @@ namespace ad4 {
             DecodeTextFile(path + ".dat", path + ".tmp");
             XmlSerializer serializer = new XmlSerializer(typeof(Program.SaveData));
             FileStream stream = new FileStream(path + ".tmp", FileMode.Open);
-            Program.SaveData data = (Program.SaveData)serializer.Deserialize(stream);
-            stream.Close();
-            File.Delete(path + ".tmp");
+            Program.SaveData data;
+            try {
+                data = (Program.SaveData)serializer.Deserialize(stream);
+            } finally {
+                stream.Close();
+                File.Delete(path + ".tmp");
+            }
             return data;
         }
 
