@@ -238,7 +238,7 @@ namespace ad4
                     System.Random randam = new System.Random();
                     for (i = int_array_title_menu.Length - 1; i > 0; i--)
                     {
-                        int swap = randam.Next(i);
+                        int swap = randam.Next(i + 1);
                         int wk_swap = int_array_title_menu[swap];
                         int_array_title_menu[swap] = int_array_title_menu[i];
                         int_array_title_menu[i] = wk_swap;
