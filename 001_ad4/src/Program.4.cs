@@ -343,7 +343,7 @@ namespace ad4
 
 								if(int_state >= 244 && int_state <= 259)
 								{
-									DrawImage(DX.tex_sys[308], 255, 32 + int_posx_save_tab[last_tab_num - 1], 16, def_x + (int)(213 * DX.dbl_zoom), def_y + (int)(2 * DX.dbl_zoom), SysColor.White);
+									DrawImage(DX.tex_sys[308], 255, 32, 16, int_posx_save_tab[last_tab_num - 1] + def_x + (int)(213 * DX.dbl_zoom), def_y + (int)(2 * DX.dbl_zoom), SysColor.White);
 								}
 							}
 						}
