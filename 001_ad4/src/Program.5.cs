@@ -45,6 +45,7 @@ namespace ad4
 						PlaySound(1, 90);
 					}
 				}
+				else str_sel_title_menu = "";
 			}
 
 			//コンフィグ
@@ -846,7 +847,7 @@ namespace ad4
 					int wk_int = 0;
 
 					if (TransitPage[page][i].dbl_txt_size < 28)
-						wk_int = (int)(System.Convert.ToInt16(TransitPage[page][i].dbl_txt_size) * DX.dbl_zoom);
+						wk_int = System.Convert.ToInt16(TransitPage[page][i].dbl_txt_size);
 					else
 						wk_int = 28;
 
