@@ -1038,6 +1038,7 @@ namespace ad4{
 
                 string[] str_files;
                 str_files = Directory.GetFiles(str_dir_dat, "*.bin");
+                if (str_files.Length == 0) int_ret = -2;
                 Array.Sort(str_files, StringComparer.Ordinal);
 
                 // The arrays are sized only on the first call, so the folder must list the same
