@@ -704,7 +704,7 @@ namespace ad4
                 int_wheel_cnt[(int)EnumMouse.Wheel_Down]++;
                 int_return = 5;
             }//ページダウン(PageDown)キー
-            else if (flg_keys[(int)EnumKey.PageDown])
+            else if (flg_keys[(int)EnumKey.PageDown] & !flg_keyskeep[(int)EnumKey.PageDown])
             {
                 flg_keyskeep[(int)EnumKey.PageDown] = true;
                 int_return = 6;
