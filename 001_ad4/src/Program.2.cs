@@ -570,7 +570,7 @@ namespace ad4
 				return flg_ok;
 
 			string str_op_sig = "";
-			string[] str_ope = new string[0];
+			string[] str_ope = new string[] { "", "0" };
 
 			//演算子を発見することがここでのひとつの試み
 			if (cond.IndexOf("=") >= 0) {

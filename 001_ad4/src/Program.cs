@@ -1212,7 +1212,7 @@ namespace ad4
                 if (wk_word_pass_cond.IndexOf("=") >= 0) var_pass = wk_word_pass_cond.Split('='); 
                 else if (wk_word_pass_cond.IndexOf("<") >= 0) var_pass = wk_word_pass_cond.Split('<');
                 else if (wk_word_pass_cond.IndexOf(">") >= 0) var_pass = wk_word_pass_cond.Split('>');
-                else var_pass = new string [0];
+                else var_pass = new string [] { "", "0" };
 
                 DrawInfo.str_pass_var = var_pass[0];
                 DrawInfo.int_pass_val = Convert.ToInt16(var_pass[1]);

@@ -472,7 +472,7 @@ namespace ad4
             else
             {
                 string str_operator = "";
-                string[] str_var001 = { };
+                string[] str_var001 = { "", "0" };
                 if (cond.IndexOf("=") >= 0)
                 {
                     str_operator = "=";
