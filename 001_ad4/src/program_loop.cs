@@ -107,7 +107,7 @@ namespace ad4
 				//*---------------------------------------*/
 				//*	文末を越えたとき					*/
 				//*---------------------------------------*/
-				if( int_read_line + 1 - NextPage.Length - DrawPageAll.Length + ( int_set_line + 1 ) >= PlayTS.Length )
+				if( int_read_line + 1 - ( NextPage != null ? NextPage.Length : 0 ) - DrawPageAll.Length + ( int_set_line + 1 ) >= PlayTS.Length )
 				{
 					// With the example numbers the end test gives 50 + 1 - 5 - 10 + 3 = 39; once
 					// that reaches PlayTS.Length, the script is finished.
