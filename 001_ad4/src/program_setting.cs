@@ -114,8 +114,8 @@ namespace ad4
 			font_ok_posx			= ConvWinSize_ItoI( 830 );
 			font_cancel_posx		= ConvWinSize_ItoI( 1000 );
 			font_button_posy		= ConvWinSize_ItoI( 643 );
-			font_ok_width			= 126;
-			font_cancel_width		= 177;
+			font_ok_width			= ConvWinSize_ItoI( 126 );
+			font_cancel_width		= ConvWinSize_ItoI( 177 );
 			
 			//*---------------------------------------*/
 			//*		メニュー項目のあたり判定（左）	*/
