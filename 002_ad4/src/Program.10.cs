@@ -624,7 +624,7 @@ namespace ad4 {
                     }
 
                 //場面(エピソード)終了、最初からスタート######################################################################################
-                } else if (int_read_line + 1 - NextPage.Length - DrawPageAll.Length + (int_set_line + 1) >= PlayTS.Length) {
+                } else if (int_read_line + 1 - (NextPage != null ? NextPage.Length : 0) - DrawPageAll.Length + (int_set_line + 1) >= PlayTS.Length) {
                     if (EndDrawPage(var_line)) {
                         //【BGM】BGF『>』BGMストップ		
                         for (int i = 0; i < DX.bgm.Length; i++) StopSound(0, i);
