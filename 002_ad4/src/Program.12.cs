@@ -85,7 +85,7 @@ namespace ad4
                             }
                         }
                     }
-                    if (!flg_find) { DrawInfo.tex_cha_num[i] = int_dummy_cha_no[1]; }
+                    if (!flg_find) { DrawInfo.tex_cha_num[i] = int_dummy_cha_no[1]; DrawInfo.tex_cha_num_turn[i] = -1; }
 
                     string str_alpha = DrawPagePass[int_draw_line].str_cha_alpha[i];
                     if (str_alpha != "")
@@ -183,7 +183,7 @@ namespace ad4
                     bool flg_prev_find = false;
                     for (int j = 0; j < PrevInfo.tex_cha_num.Length; j++)
                     {
-                        if (PrevInfo.pos_x_cha[j] == DrawInfo.pos_x_cha[i] & PrevInfo.pos_z_cha[j] == DrawInfo.pos_z_cha[i])
+                        if (PrevInfo.pos_x_cha[j] == DrawInfo.pos_x_cha[i] & PrevInfo.pos_z_cha[j] == DrawInfo.pos_z_cha[i] & PrevInfo.tex_cha_num[j] >= 0)
                         {
                             DrawInfo.tex_cha_num[i] = PrevInfo.tex_cha_num[j];
                             string old_name = str_use_tex_cha[PrevInfo.tex_cha_num[j]];
