@@ -514,6 +514,7 @@ namespace ad4
 				int_load_progress[i] = 0;
 				int_load_char_cnt[i + 5] = 0;
 			}
+			int_load_char_cnt[4] = 0;
 			// ダミー要素以外の初期化
 			int_file_cnt = 0;
 			int_load_file_cnt_sys = 0;	// 現在ロード完了したシステム画像数
@@ -691,6 +692,7 @@ namespace ad4
 							int count = 0;
 							do
 							{
+								count = 0;
 								for(int i = 0; i < str_load_string.Length; i++)
 								{
 									if(int_load_char_cnt[i] == str_load_string[i].Length)	count = count + 1;
