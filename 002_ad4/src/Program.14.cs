@@ -547,7 +547,7 @@ namespace ad4
             }
             catch
             {
-                MessageBox.Show("背景描画に失敗しました。\n読み込み失敗ファイル：" + DX.tex_bgi[tex_num], "Draw BackGroundImage Error");
+                MessageBox.Show("背景描画に失敗しました。\n背景番号：" + tex_num, "Draw BackGroundImage Error");
                 int_state = 910;
                 return;
             }
