@@ -641,7 +641,7 @@ namespace ad4
                 result = 5;
                 PlaySound(1, 92);
             }
-            else if ((flg_keys[(int)KEY.NEXT] == true))//PgDn
+            else if ((flg_keys[(int)KEY.NEXT] == true) && (flg_keyskeep[(int)KEY.NEXT] == false))//PgDn
             {
                 flg_keyskeep[(int)KEY.NEXT] = true;
                 result = 6;
