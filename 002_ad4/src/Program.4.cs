@@ -552,7 +552,7 @@ namespace ad4
 
 
                                 
-                                if ( int_set_volume > 0)DX.bgm[i].Volume = -1000;
+                                if ( int_set_volume > 0 && DX.bgm[i].Volume <= -10000)DX.bgm[i].Volume = -1000;
 
 
                                 
