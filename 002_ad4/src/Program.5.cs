@@ -124,7 +124,7 @@ namespace ad4 {
                 if (int_loop_state == 0) {
                     Random rnd = new Random();
                     for (int i = int_array_title_menu.Length - 1; i > 0; i--) {
-                        int j = rnd.Next(i);
+                        int j = rnd.Next(i + 1);
                         int wk = int_array_title_menu[j];
                         int_array_title_menu[j] = int_array_title_menu[i];
                         int_array_title_menu[i] = wk;
