@@ -437,6 +437,7 @@ namespace ad4
 						PlaySound(1,90);
 					}
 				}
+				else str_sel_title_menu = "";
 			}
 			//CONFIG
 			else if(int_mouse_posx>=561*DX.dbl_zoom && int_mouse_posx<=857*DX.dbl_zoom
