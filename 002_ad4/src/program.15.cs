@@ -380,7 +380,7 @@ namespace ad4
             try {
                 DX.sprite.Draw2D(DX.tex_sys[int_dummy_sys_no[0]], System.Drawing.Rectangle.Empty, new System.Drawing.SizeF(w, h), new System.Drawing.PointF(0, 0), 0, new System.Drawing.Point(plus_x + x, plus_y + y), System.Drawing.Color.FromArgb(128, 255, 255, 255));
             } catch {
-                System.Windows.Forms.MessageBox.Show("テキストジボックス描画に失敗しました。\n読み込み失敗ファイル：" + DX.tex_sys[int_dummy_sys_no[0]], "Draw TextBox Error");
+                System.Windows.Forms.MessageBox.Show("テキストジボックス描画に失敗しました。\n読み込み失敗ファイル：" + str_use_tex_sys[int_dummy_sys_no[0]], "Draw TextBox Error");
                 int_state = 910;
             }
         }
