@@ -137,9 +137,9 @@ namespace ad4 {
                 DX.sprite.Draw2D(DX.tex_bgi[tex_num], Rectangle.Empty, new SizeF(Convert.ToInt32(1280*DX.dbl_zoom), Convert.ToInt32(720*DX.dbl_zoom)), new Point(0, 0), 0, new Point(posx+DrawInfo.posx_shk, posy), Color.FromArgb(alpha, col.R, col.G, col.B));
             }
             catch {
-                // Any exception during the draw lands here. The user is shown the failing entry,
+                // Any exception during the draw lands here. The user is shown the background number,
                 // and int_state becomes 910, which is outside the 200–239 range DrawText needs.
-                MessageBox.Show("背景描画に失敗しました。\n読み込み失敗ファイル："+DX.tex_bgi[tex_num], "Draw BackGroundImage Error");
+                MessageBox.Show("背景描画に失敗しました。\n背景番号："+tex_num, "Draw BackGroundImage Error");
                 int_state = 910;
             }
         }
@@ -221,9 +221,9 @@ namespace ad4 {
                 DX.sprite.Draw2D(DX.tex_sys[int_dummy_sys_no[0]], Rectangle.Empty, new SizeF(Convert.ToInt16(1240*DX.dbl_zoom), Convert.ToInt16(680*DX.dbl_zoom)), new Point(0, 0), 0, new Point(posx+Convert.ToInt16(20*DX.dbl_zoom), posy+Convert.ToInt16(20*DX.dbl_zoom)), Color.FromArgb(128, 255, 255, 255));
             }
             catch {
-                // On failure it reports the texture entry and sets int_state to 910, the same as
+                // On failure it reports the texture's file name and sets int_state to 910, the same as
                 // the other draw routines.
-                MessageBox.Show("テキストジボックス描画に失敗しました。\n読み込み失敗ファイル："+DX.tex_sys[int_dummy_sys_no[0]], "Draw TextBox Error");
+                MessageBox.Show("テキストジボックス描画に失敗しました。\n読み込み失敗ファイル："+str_use_tex_sys[int_dummy_sys_no[0]], "Draw TextBox Error");
                 int_state = 910;
             }
         }
