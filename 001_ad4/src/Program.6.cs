@@ -644,7 +644,7 @@ namespace ad4{
 									DX.bgm_eff_keep[int_for] = "";
 								}
 
-								if(int_set_volume > 0) DX.bgm[int_for].Volume = -1000;
+								if(int_set_volume > 0 && DX.bgm[int_for].Volume <= -10000) DX.bgm[int_for].Volume = -1000;
 
 								int int_temp = DX.bgm[int_for].Volume;
 								int int_target = ChangeVolume(0);
