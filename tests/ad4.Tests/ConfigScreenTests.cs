@@ -34,6 +34,25 @@ namespace ad4.Tests
         }
 
         [Fact]
+        public void TheVolumeSetAtTheTitleIsTheVolumeOfThePlayingBgm()
+        {
+            using (Game g = Game.Create()) {
+                g.ToTitle();
+                g.Click(700, 484);
+                g.WaitState(284);
+                g.Click(845, 260);          // volume: 5
+                g.Click(890, 655);          // OK
+                g.WaitState(285);
+                g.Click(578, 398);          // YES
+                g.WaitState(123);
+                g.Click(230, 444);          // Start
+                g.WaitState(s => g.BgmPlaying(1), 120);
+                System.Threading.Thread.Sleep(1000);
+                Assert.Equal(0, g.BgmVolume(1));
+            }
+        }
+
+        [Fact]
         public void SideMenuConfigCancelYesRestoresTheValuesAndReturnsToPlay()
         {
             using (Game g = Game.Create()) {

@@ -199,6 +199,15 @@ namespace ad4.Tests
             return a != null && (bool)a.GetType().GetProperty("Playing").GetValue(a);
         }
 
+        /// <summary>The volume of the BGM in the given slot.</summary>
+        public int BgmVolume(int slot)
+        {
+            if (inner != null) return inner.BgmVolume(slot);
+            object dx = Get("DX");
+            object a = ((Array)dx.GetType().GetField("bgm").GetValue(dx)).GetValue(slot);
+            return (int)a.GetType().GetProperty("Volume").GetValue(a);
+        }
+
         /// <summary>Reads through a private static: "DrawPagePass.0.str_txt" steps by array index or field name.</summary>
         public object Read(string path)
         {

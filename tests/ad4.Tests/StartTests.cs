@@ -56,6 +56,19 @@ namespace ad4.Tests
         }
 
         [Fact]
+        public void ClickOnTheLockedFlagItemRightAfterLoadOpensNothing()
+        {
+            using (Game g = Game.Create()) {
+                g.ToTitle();
+                g.Point(490, 444);          // Load
+                g.Click(800, 444);          // flag item, locked on a first start
+                System.Threading.Thread.Sleep(500);
+                Assert.Equal(123, g.State);
+                Assert.Equal("", g.Get("str_sel_title_menu"));
+            }
+        }
+
+        [Fact]
         public void TitleExitRunsTheShutdownAndEndsMain()
         {
             using (Game g = Game.Create()) {
