@@ -644,7 +644,7 @@ namespace ad4{
 									DX.bgm_eff_keep[int_for] = "";
 								}
 
-								if(int_set_volume > 0) DX.bgm[int_for].Volume = -1000;
+								if(int_set_volume > 0 && DX.bgm[int_for].Volume <= -10000) DX.bgm[int_for].Volume = -1000;
 
 								int int_temp = DX.bgm[int_for].Volume;
 								int int_target = ChangeVolume(0);
@@ -1038,6 +1038,7 @@ namespace ad4{
 
                 string[] str_files;
                 str_files = Directory.GetFiles(str_dir_dat, "*.bin");
+                if (str_files.Length == 0) int_ret = -2;
                 Array.Sort(str_files, StringComparer.Ordinal);
 
                 // The arrays are sized only on the first call, so the folder must list the same
