@@ -469,7 +469,7 @@ namespace ad4
 
 			DX.sprite.End();
 
-			if(int_state >= 243 && int_state <= 259 || int_state >= 263 && int_state <= 279) DrawTextManageSaveata();
+			if(int_state >= 243 && int_state <= 259 || int_state >= 263 && int_state <= 279) DrawTextManageSaveData();
 
 			DX.device_3d.EndScene();
 
@@ -521,7 +521,7 @@ namespace ad4
 			} catch { }
 		}
 
-		static void DrawTextManageSaveata()
+		static void DrawTextManageSaveData()
 		{
 			// XYの初期値
 			var def_x = (int)(40 * DX.dbl_zoom);

@@ -1080,9 +1080,9 @@ namespace ad4{
                             //試用版では0010： 0775の直前からで問題ないので追加
                             TS[int_for][int_for2].str_ts_name = str_files[int_for];
                             // The sheet name is the file name after the last '/', stripped of .bin
-                            // and passed through COnvName_NtoO.
+                            // and passed through ConvName_NtoO.
                             TS[int_for][int_for2].str_ts_name = str_files[int_for].Substring(str_files[int_for].LastIndexOf("/")+1);
-                            TS[int_for][int_for2].str_ts_name = COnvName_NtoO(TS[int_for][int_for2].str_ts_name.Replace(".bin", ""));
+                            TS[int_for][int_for2].str_ts_name = ConvName_NtoO(TS[int_for][int_for2].str_ts_name.Replace(".bin", ""));
                             //試用版　ここまで
 
                             //テキストの内容を格納

@@ -1045,7 +1045,7 @@ namespace ad4
         /// </summary>
         /// <param name="new_name">通常ファイル名</param>
         /// <returns>変換後ファイル名</returns>
-        private static string COnvName_NtoO(string new_name)
+        private static string ConvName_NtoO(string new_name)
         {
             // Runs the same search in reverse, from a real file name back to its script name, in
             // the same table order as ConvName_OtoN.
