@@ -914,7 +914,7 @@ namespace ad4
 							
 							//箇所ごとに区切り配列化
 							string[] dat = new string[0];
-							dat = text[j].Split(',');
+							dat = System.Text.RegularExpressions.Regex.Split(text[j], ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
 							//文章位置
 							GetTS_TextPart(i,j,dat);
 							//文章以外の残り時間数を算出
@@ -970,7 +970,7 @@ namespace ad4
 					
 					//箇所ごとに区切り配列化
 					string[] dat = new string[0];
-					dat = text[j].Split(',');
+					dat = System.Text.RegularExpressions.Regex.Split(text[j], ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
 					//文章位置
 					PlayTS[j] = GetTS_TextPart(PlayTS[j],dat);
 					//文章以外の残り時間数を算出

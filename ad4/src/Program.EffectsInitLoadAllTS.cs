@@ -1087,9 +1087,9 @@ namespace ad4{
 
                             //テキストの内容を格納
                             string[] str_temp = new string[0];
-                            // Columns are split on every comma, and the GetTS_ helpers read fixed
+                            // Columns are split on every comma outside "...", and the GetTS_ helpers read fixed
                             // column positions from the result.
-                            str_temp = str_csv[int_for2].Split(new char[] { ',' });
+                            str_temp = System.Text.RegularExpressions.Regex.Split(str_csv[int_for2], ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
 
                             //テキスト関連の格納
                             GetTS_TextPart(int_for, int_for2, str_temp);

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -90,6 +92,20 @@ namespace ad4.Tests
             }
         }
     
+        [Fact]
+        public void AQuotedTextWithACommaStaysOneColumn()
+        {
+            using (Game g = Game.Create()) {
+                string bin = g.Path2("objects/sys20/" + Ep1 + ".bin"), tmp = g.Path2("ep1.tmp");
+                string[] rows = (string[])g.Call("DecodeTextFile", bin, "");
+                rows[0] = rows[0].Replace("第一話　朝", "\"第一話, 朝\"");
+                File.WriteAllLines(tmp, rows, Encoding.GetEncoding(932));
+                g.Call("Encode", tmp, bin);
+                Play(g);
+                Assert.Equal("第一話, 朝", g.Read("DrawPagePass.0.str_txt"));
+            }
+        }
+
         [Fact]
         public void PlayAidsAutoAndBacklog()
         {
